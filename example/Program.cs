@@ -39,9 +39,9 @@ public static class Program
         {
             bool typed = !Console.IsInputRedirected && Console.KeyAvailable;
             Engine.Step(1f / 60f, typed && Enum.TryParse(Console.ReadKey(true).Key.ToString(), out KeyCode key) ? new[] { key } : new KeyCode[0]);
-            Vector3 p = scene[0].position;
             if (frame % 60 == 0)
             {
+                Vector3 p = scene[0].position;
                 Console.WriteLine($"{frame / 60} s: car at ({p.x:0.00}, {p.y:0.00}, {p.z:0.00})");
             }
             Thread.Sleep(1000 / 60);
