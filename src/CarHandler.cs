@@ -56,6 +56,7 @@ public class CarHandler : MonoBehaviour
         {
             gasAmount = 0;
             Debug.Log("Game Over! No gas left.");
+            enabled = false;
         }
     }
 

@@ -50,7 +50,7 @@ public class GameTests
         Engine.Load(scene[0]);
         Play(630);
         string[] burns = Enumerable.Range(1, 10).Select(i => $"Gas consumed! Current gas: {100 - 10 * i}").ToArray();
-        Assert.StartsWith(string.Join("\n", burns) + "\nGame Over! No gas left.", log.ToString());
+        Assert.Equal(string.Join("\n", burns) + "\nGame Over! No gas left.\n", log.ToString());
     }
 
     [Fact]

@@ -116,6 +116,8 @@ public class Component : Object
 
 public class MonoBehaviour : Component
 {
+    public bool enabled = true;
+
     public void StartCoroutine(IEnumerator routine) => Engine.Resume(routine);
 }
 
@@ -130,7 +132,7 @@ public class Rigidbody : Component
 {
     public Vector3 velocity;
     public bool isKinematic;
-    public bool useGravity = true;
+    public bool useGravity;
 
     public Vector3 position { get => gameObject.position; set => gameObject.position = value; }
 
@@ -212,7 +214,7 @@ public static class Engine
 
     private static void Call(MonoBehaviour behaviour, string method, params object[] args)
     {
-        if (scene.Contains(behaviour.gameObject))
+        if (behaviour.enabled && scene.Contains(behaviour.gameObject))
         {
             behaviour.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(behaviour, args);
         }
