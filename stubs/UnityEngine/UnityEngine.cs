@@ -167,7 +167,7 @@ public static class Engine
     {
         Time.deltaTime = deltaTime;
         pressed = keys;
-        MonoBehaviour[] behaviours = scene.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToArray();
+        MonoBehaviour[] behaviours = scene.SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToArray();
         Array.ForEach(behaviours.Where(started.Add).ToArray(), b => Call(b, "Start"));
         Array.ForEach(behaviours, b => Call(b, "FixedUpdate"));
         foreach (Rigidbody body in scene.Select(o => o.GetComponent<Rigidbody>()).Where(b => b != null && !b.isKinematic))
@@ -214,7 +214,7 @@ public static class Engine
 
     private static void Call(MonoBehaviour behaviour, string method, params object[] args)
     {
-        if (behaviour.enabled && scene.Contains(behaviour.gameObject))
+        if (scene.Contains(behaviour.gameObject))
         {
             behaviour.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(behaviour, args);
         }
